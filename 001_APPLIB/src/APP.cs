@@ -104,7 +104,7 @@ namespace APP_LIB
 
         #region Error Functions
         /// <summary>
-        /// Maps each AppErrorCode to display text. NO_ERROR gives "OK", and any value not listed
+        /// Maps each AppErrorCode to display text. APP_OK gives "OK", and any value not listed
         /// here gives an empty string.
         /// </summary>
         public static string AppErrorCode_Message(AppErrorCode theAppErrorCode)
@@ -112,37 +112,37 @@ namespace APP_LIB
             string theErrorMessage = "";
             switch (theAppErrorCode)
             {
-                case AppErrorCode.ERROR_NO_SEARCH_KEY:
+                case AppErrorCode.APP_Error_NoSearchKey_QRZ:
                     theErrorMessage = "No Search Key for QRZ (Callsign)";
                     break;
-                case AppErrorCode.ERROR_NO_URL:
+                case AppErrorCode.APP_Error_NoURL:
                     theErrorMessage = "No URL";
                     break;
-                case AppErrorCode.ERROR_NO_FILENAME:
+                case AppErrorCode.APP_Error_NoFilename:
                     theErrorMessage = "No Filename";
                     break;
-                case AppErrorCode.ERROR_NO_DOCUMENT:
+                case AppErrorCode.APP_Error_NoDocument:
                     theErrorMessage = "No Document";
                     break;
-                case AppErrorCode.ERROR_EXCEPTION:
+                case AppErrorCode.APP_Error_Exception:
                     theErrorMessage = "Exception Occurred";
                     break;
-                case AppErrorCode.ERROR_NO_USER_ID:
+                case AppErrorCode.APP_Error_NoUserID_QRZ:
                     theErrorMessage = "No User ID for QRZ XML Login";
                     break;
-                case AppErrorCode.ERROR_NO_PASSWORD:
+                case AppErrorCode.APP_Error_NoPassword_QRZ:
                     theErrorMessage = "No Password for QRZ XML Login";
                     break;
-                case AppErrorCode.ERROR_NO_SESSION_KEY:
+                case AppErrorCode.APP_Error_NoSessionKey_QRZ:
                     theErrorMessage = "No Session Key: Bad UserID or Password";
                     break;
-                case AppErrorCode.ERROR_CALLSIGN_NOT_FOUND:
+                case AppErrorCode.APP_Error_CallsignNotFound_QRZ:
                     theErrorMessage = "Callsign Not Found";
                     break;
-                case AppErrorCode.NO_ERROR:
+                case AppErrorCode.APP_OK:
                     theErrorMessage = "OK";
                     break;
-                case AppErrorCode.ERROR_UNKNOWN:
+                case AppErrorCode.APP_Error:
                     theErrorMessage = "Unknown Error";
                     break; 
                 default:

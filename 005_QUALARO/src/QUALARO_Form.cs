@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using STD_APP;
+using GLOBALS;
 using CONV_LIB;
 using System.Text.RegularExpressions;
 
