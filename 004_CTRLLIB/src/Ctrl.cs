@@ -298,6 +298,9 @@ namespace CTRL_LIB
             ProcessThreadCollection myCollection = theProcess.Threads;
             foreach (ProcessThread myThread in myCollection)
             {
+                // Mono on Linux counts the threads but holds each as a null entry.
+                if (myThread == null)
+                    continue;
                 myThreadsString += string.Format(
                     "ThreadID:{0:X8}, Priority:{1}, Started:{2}, Components{3}\r\n",
                     myThread.Id, myThread.PriorityLevel, myThread.StartTime, 0);
