@@ -106,7 +106,6 @@ namespace STD_APP
 
         private void TW_SIZE_Scroll(object sender, EventArgs e)
         {
-            Globals.ConfigFile.SetParameter(C_Section_Form, "Size", TW_SIZE.Value.ToString());
             Select_Size();
         }
 
@@ -120,6 +119,7 @@ namespace STD_APP
 
         private void B_SIZE_Click(object sender, EventArgs e)
         {
+            Globals.ConfigFile.SetParameter(C_Section_Form, "Size", TW_SIZE.Value.ToString());
             Globals.ConfigFile.SetParameter(C_Section_Form, $"Size.{TW_SIZE.Value}", $"{Left},{Top},{Width},{Height}");
         }
 
