@@ -47,7 +47,7 @@ namespace GLOBALS
             ArrayList theKeys = new ArrayList();
             foreach (int i in KeyLines(theSection, out _))
             {
-                string theKey = m_Lines[i].Substring(0, m_Lines[i].IndexOf('=')).Trim();
+                string theKey = KeyName(m_Lines[i]);
                 if (Regex.IsMatch(theKey, thePattern, RegexOptions.IgnoreCase))
                     theKeys.Add(theKey);
             }
@@ -75,9 +75,14 @@ namespace GLOBALS
             File.WriteAllLines(m_Fullpath, m_Lines);
         }
 
+        private static string KeyName(string theLine)
+        {
+            return theLine.Substring(0, theLine.IndexOf('=')).Trim();
+        }
+
         private static bool IsKey(string theLine, string theKey)
         {
-            return string.Equals(theLine.Substring(0, theLine.IndexOf('=')).Trim(), theKey, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(KeyName(theLine), theKey, StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
