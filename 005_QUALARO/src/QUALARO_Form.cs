@@ -224,11 +224,11 @@ public partial class QUALARO_Form : StdApp {
                 // editor as one argument. If the chosen editor fails to start, notepad.exe is
                 // tried and 1 is returned. If that start also throws, the exception leaves this
                 // method.
-                Process.Start(theEditor1, Filename);
+                Process.Start(theEditor1, Filename)?.Dispose();
                 retVal = 0;
             }
             catch {
-                Process.Start(c_Editor_Notepad, Filename);
+                Process.Start(c_Editor_Notepad, Filename)?.Dispose();
                 retVal = 1;
             }
         }
@@ -265,9 +265,11 @@ public partial class QUALARO_Form : StdApp {
         m_Paths = new ArrayList();
         // clear the list of processes
         var allKeysFunction = Globals.ConfigFile.GetKeys("Function", @"Path\S+");
-        // Only keys in the [Function] section are blanked. Keys in [Processes], where Add_Path
-        // writes, are left as they are, so ConfigLoad_Processes still finds them on the next load.
+        // Keys in [Processes], where Add_Path writes, are blanked too, so ConfigLoad_Processes
+        // finds no path there on the next load.
         foreach (string key in allKeysFunction) Globals.ConfigFile.SetParameter("Function", key, "");
+        var allKeysProcesses = Globals.ConfigFile.GetKeys(C_Section_Processes, @"Path\S+");
+        foreach (string key in allKeysProcesses) Globals.ConfigFile.SetParameter(C_Section_Processes, key, "");
 
         m_Paths = new ArrayList();
         DisplayStatusError(statusMessage, statusError);
@@ -530,6 +532,7 @@ public partial class QUALARO_Form : StdApp {
         var p = System.Diagnostics.Process.GetProcessesByName(unit_name);
         if (p.Length != 0) retVal = true;
         else retVal = false;
+        foreach (var process in p) process.Dispose();
 
         return retVal;
     }
@@ -546,7 +549,7 @@ public partial class QUALARO_Form : StdApp {
         progStartInfo.FileName = theProcessPath;
         var dir2Name = Path.GetFileNameWithoutExtension(theProcessPath);
         try {
-            Process.Start(progStartInfo);
+            Process.Start(progStartInfo)?.Dispose();
             var strDisplay = $"Restarting Process: {dir2Name} - Path: {theProcessPath}\r\n\r\n";
             var journalString = $"Restarting Process: {dir2Name} - Path: {theProcessPath}";
             // The restart is logged to the crash log file under the journal directory rather than

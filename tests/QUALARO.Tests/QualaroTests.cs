@@ -118,16 +118,16 @@ public class QualaroTests : IDisposable
     }
 
     [Fact]
-    public void ClearPaths_BlanksFunctionPathsAndStopsMonitoring()
+    public void ClearPaths_BlanksPathsAndStopsMonitoring()
     {
         string theProgram = Program("qualaro_clear");
-        Start($"[Function]\r\nPath.1={theProgram}\r\nPath.2=/no/such/x.exe\r\n[Timing]\r\nPolling.MSDMT=100\r\n");
+        Start($"[Processes]\r\nPath.1={theProgram}\r\n[Function]\r\nPath.1={theProgram}\r\nPath.2=/no/such/x.exe\r\n[Timing]\r\nPolling.MSDMT=100\r\n");
         ToolStripMenuItem theTools = (ToolStripMenuItem)m_Form.MainMenuStrip.Items[0];
         theTools.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Clear MSDMT Paths").PerformClick();
 
         Assert.Equal(new[] { "View Logs", "Clear MSDMT Paths", "Add MSDMT Path" },
                      theTools.DropDownItems.OfType<ToolStripMenuItem>().Select(i => i.Text));
-        Assert.Equal(new[] { "[Function]", "Path.1=", "Path.2=", "[Timing]", "Polling.MSDMT=100" }, File.ReadAllLines(m_Config));
+        Assert.Equal(new[] { "[Processes]", "Path.1=", "[Function]", "Path.1=", "Path.2=", "[Timing]", "Polling.MSDMT=100" }, File.ReadAllLines(m_Config));
         Assert.Equal("Clear MSDMT Paths", m_Form.Controls.OfType<StatusStrip>().Single().Items[0].Text);
         string theCrashLog = Path.Combine(m_Folder, "Logs", "Crash Log.txt");
         string theBefore = File.Exists(theCrashLog) ? File.ReadAllText(theCrashLog) : "";
