@@ -84,7 +84,7 @@ namespace APP_LIB
             int theUpperBound     = components.GetUpperBound(0);
             // theUpperBound is the count of components minus one, so the first component is always
             // kept.
-            if(theLevel < theUpperBound)
+            if(theLevel <= theUpperBound)
             {
                 for(int i = theLowerBound; i <= (theUpperBound-theLevel); i++)
                 {

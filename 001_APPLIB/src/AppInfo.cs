@@ -54,8 +54,8 @@ namespace APP_LIB
         }
         /// <summary>
         /// Drops theLevel trailing components from a backslash-separated path. With "C:\a\b\c" and
-        /// level 1 it gives "C:\a\b". A negative level, or a level at or above the last component
-        /// index, returns the input unchanged, so the drive part is never stripped.
+        /// level 1 it gives "C:\a\b". A negative level, or a level above the last component index,
+        /// returns the input unchanged, so the drive part is never stripped.
         /// </summary>
         public static string GetParentDirectory(string theStartingDirectory,
                                                 int    theLevel = 1)
@@ -69,8 +69,8 @@ namespace APP_LIB
             int theLowerBound = 0;
             int theUpperBound = components.GetUpperBound(0);
             // The upper bound is the index of the last component, so level 2 on "C:\a\b" (upper
-            // bound 2) falls through to the else branch and returns the input.
-            if(theLevel < theUpperBound)
+            // bound 2) gives "C:", and level 3 falls through to the else branch and returns the input.
+            if(theLevel <= theUpperBound)
             {
                 for(int i = theLowerBound; i <= (theUpperBound-theLevel); i++)
                 {
@@ -193,8 +193,9 @@ namespace APP_LIB
             double theFileBytes = theFileInfoSize.Length;
             theFileInformation = theFileInformation + string.Format("Bytes={0}," , theFileBytes.ToString("F0"));
             // The last field has no trailing comma, so splitting the record never yields an empty
-            // final pair.
-            theFileInformation = theFileInformation + string.Format("KLOC={0}" , (theFileBytes/(1000.0*C_Bytes_Per_SLOC)).ToString("F3"));
+            // final pair. KLOC takes the invariant '.' as its decimal point, so no culture's comma
+            // splits it.
+            theFileInformation = theFileInformation + string.Format("KLOC={0}" , (theFileBytes/(1000.0*C_Bytes_Per_SLOC)).ToString("F3", System.Globalization.CultureInfo.InvariantCulture));
             return theFileInformation;
         }
         /// <summary>
@@ -370,10 +371,10 @@ namespace APP_LIB
                                                                  theSelectedFields: new string[] {});
                 ArrayList theSelectedFieldValues = GetSelectedFieldValues(theFileInformation,
                                                                           theSelectedFields: new string[] {});
-                // Indexes 4 and 5 are Bytes and KLOC in the default field order. They are parsed
-                // back with the current culture, which matches the culture they were formatted in.
+                // Indexes 4 and 5 are Bytes and KLOC in the default field order. KLOC is parsed
+                // back with the invariant culture that GetExecutableFileInfo formats it in.
                 TOTAL_BYTES = TOTAL_BYTES + Int64.Parse(theSelectedFieldValues[4].ToString());
-                TOTAL_KLOC  = TOTAL_KLOC  + Double.Parse(theSelectedFieldValues[5].ToString());
+                TOTAL_KLOC  = TOTAL_KLOC  + Double.Parse(theSelectedFieldValues[5].ToString(), System.Globalization.CultureInfo.InvariantCulture);
                 theExecutableList = theExecutableList + DisplayDataLine(ref theSelectedFieldValues, ref theMaximumFieldLengths);
             }
             theExecutableList = theExecutableList + String.Format("\r\nBased on {0} Bytes per SLOC in DLL or EXE" , C_Bytes_Per_SLOC);

@@ -169,11 +169,11 @@ namespace CTRL_LIB
             else
             {
                 // A non-negative index that was not reached by the regex scan falls back to an
-                // exact name lookup and returns its first process, ignoring the index; a pattern
-                // holding regex syntax will usually find nothing here.
+                // exact name lookup and returns its process at that index, or null when there are
+                // not that many; a pattern holding regex syntax will usually find nothing here.
                 Process[] myProcessesByName = Process.GetProcessesByName(thePattern);
-                if (myProcessesByName.GetUpperBound(0) >= 0)
-                    myMatchingProcess = myProcessesByName[0];
+                if (myProcessesByName.GetUpperBound(0) >= theMatchIndex)
+                    myMatchingProcess = myProcessesByName[theMatchIndex];
                 else
                     myMatchingProcess = null;
                 return myMatchingProcess;
@@ -316,8 +316,10 @@ namespace CTRL_LIB
             IntPtr myParentWindowHandle;
             IntPtr myChildWindowHandle;
 
-            // FindProcess can return null, in which case reading MainWindowHandle throws.
+            // FindProcess returns null when nothing matches, and then there is no window.
             myProcess = FindProcess(theProcessSearchKey);
+            if (myProcess == null)
+                return IntPtr.Zero;
             myParentWindowHandle = myProcess.MainWindowHandle;
             // Handles are narrowed to 32 bits for the native helper.
             myChildWindowHandle = (IntPtr)ExtDLL.GetChildWindowByIndex((uint)myParentWindowHandle, (uint)theChildWindowIndex);
@@ -333,6 +335,8 @@ namespace CTRL_LIB
             IntPtr myChildWindowHandle;
 
             myProcess = FindProcess(theProcessSearchKey, 0);
+            if (myProcess == null)
+                return IntPtr.Zero;
             myParentWindowHandle = myProcess.MainWindowHandle;
             myChildWindowHandle = (IntPtr)ExtDLL.GetChildWindowByKey((uint)myParentWindowHandle, theControlSearchKey);
 
@@ -503,8 +507,9 @@ namespace CTRL_LIB
             IntPtr myParentWindowHandle = myProcess.MainWindowHandle;
 
             // Each further bracketed segment is a child index under the current window. The walk
-            // stops at the first missing bracket, empty segment or zero child handle and returns
-            // the deepest window reached so far, so a partly wrong path still yields a handle.
+            // stops at the first missing bracket, empty or non-numeric segment or zero child handle
+            // and returns the deepest window reached so far, so a partly wrong path still yields a
+            // handle.
             for (; ; )
             {
                 myNavBeginDelimiter = @"[";
@@ -528,8 +533,10 @@ namespace CTRL_LIB
                     return myParentWindowHandle;
 
                 // Segments here must be decimal numbers; an alphabetic segment such as one
-                // produced by GetAlphabeticNavString makes Convert.ToUInt32 throw.
-                uint myIndex = Convert.ToUInt32(myChildMatchKey);
+                // produced by GetAlphabeticNavString ends the walk.
+                uint myIndex;
+                if (!UInt32.TryParse(myChildMatchKey, out myIndex))
+                    return myParentWindowHandle;
 
                 IntPtr myChildWindowHandle = (IntPtr)ExtDLL.GetChildWindowByIndex((uint)myParentWindowHandle, myIndex);
                 if (myChildWindowHandle == IntPtr.Zero)

@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using APP_LIB;
 using CTRL_LIB;
@@ -49,7 +51,7 @@ public class LibraryTests
             Assert.Equal(@"C:\a\b", theParent(@"C:\a\b\c", 1));
             Assert.Equal(@"C:\a", theParent(@"C:\a\b\c", 2));
             Assert.Equal(@"C:\a\b\c", theParent(@"C:\a\b\c", -1));
-            Assert.Equal(@"C:\a\b\c", theParent(@"C:\a\b\c", 3));
+            Assert.Equal(@"C:\a\b\c", theParent(@"C:\a\b\c", 4));
         }
         Assert.Equal(@"C:\a\b", APP.GetParentDirectory(@"C:\a\b\c"));
     }
@@ -74,6 +76,16 @@ public class LibraryTests
         long theBytes = theFiles.Cast<string>().Sum(f => new FileInfo(f).Length);
         Assert.EndsWith($"Based on 18 Bytes per SLOC in DLL or EXE\r\nTotal Bytes={theBytes}\r\nTotal KLOC=", theTable.Substring(0, theTable.LastIndexOf('=') + 1));
         Assert.StartsWith("FileName=" + theFiles[0] + ",", AppInfo.GetExecutableFileInfo((string)theFiles[0]));
+
+        // Under a culture whose decimal separator is a comma, the KLOC of each file still counts whole.
+        CultureInfo theCulture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            double theKloc = theFiles.Cast<string>().Sum(f => Math.Round(new FileInfo(f).Length / 18000.0, 3));
+            Assert.EndsWith($"\r\nTotal KLOC={theKloc}", AppInfo.DisplayExecutableInfo());
+        }
+        finally { Thread.CurrentThread.CurrentCulture = theCulture; }
     }
 
     [Fact]
@@ -145,8 +157,8 @@ public class LibraryTests
                 Assert.Equal(IntPtr.Zero, Ctrl.FindWindowByProcessNameOrWindowTitle("qualaro_nap", "", 0));
                 Assert.Equal(IntPtr.Zero, Ctrl.FindProcessWindow("qualaro_n"));
 
-                // Past the last match: the exact name is looked up instead, and a pattern finds nothing.
-                Assert.Equal(theNap.Id, Ctrl.FindProcessByExecutableName("qualaro_nap", 5).Id);
+                // Past the last match: the exact name is looked up at that index, and a pattern finds nothing.
+                Assert.Null(Ctrl.FindProcessByExecutableName("qualaro_nap", 1));
                 Assert.Null(Ctrl.FindProcessByExecutableName("^QUALARO_NA", 5));
                 Assert.Equal(theNap.Id, Ctrl.FindProcessByExecutableName("^QUALARO_NA", -1).Id);
                 Assert.Null(Ctrl.FindProcessByExecutableName("^QUALARO_NA", 0, true));
@@ -195,5 +207,10 @@ public class LibraryTests
     {
         Assert.Equal(IntPtr.Zero, Ctrl.NavigateToWindow("[notepad],[0]"));
         Assert.Equal(IntPtr.Zero, Ctrl.NavigateToWindow("[],[no_such_qualaro_process],[0]"));
+        Assert.Equal(IntPtr.Zero, Ctrl.GetControl("no_such_qualaro_process", 0));
+        Assert.Equal(IntPtr.Zero, Ctrl.GetControl("no_such_qualaro_process", "OK"));
+        // A text segment ends the walk at the window reached so far.
+        Process theSelf = Process.GetCurrentProcess();
+        Assert.Equal(theSelf.MainWindowHandle, Ctrl.NavigateToWindow($"[],[^{Regex.Escape(theSelf.ProcessName)}$],[OK]"));
     }
 }
