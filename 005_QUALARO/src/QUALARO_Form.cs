@@ -111,13 +111,13 @@ public partial class QUALARO_Form : StdApp {
 
     // MENU > Tools - Install Menu Option View Log
     private void Install_Menu_View_Log() {
-        var S = new ToolStripMenuItem();
+        var menuItem = new ToolStripMenuItem();
 
-        S.Text = "View Logs";
-        S.ToolTipText = S.Text;
-        S.Click += View_Logs;
+        menuItem.Text = "View Logs";
+        menuItem.ToolTipText = menuItem.Text;
+        menuItem.Click += View_Logs;
 
-        MI_MainMenu_Tools.DropDownItems.Add(S);
+        MI_MainMenu_Tools.DropDownItems.Add(menuItem);
     }
 
     // MENU > Tools - View Log Handler
@@ -154,62 +154,62 @@ public partial class QUALARO_Form : StdApp {
     /// </summary>
     public int Select_And_Edit_Log_File(string theDirectory, string theEditor = "") {
         var retVal = 0;
-        string theEditor1;
+        string editorProgram;
         var pattern = @"\.exe";
-        // If the Editor key is absent, theEditor1 takes whatever GetParameter returns, and
+        // If the Editor key is absent, editorProgram takes whatever GetParameter returns, and
         // Regex.IsMatch and ToUpper below need a non-null string.
-        if ("" == theEditor) theEditor1 = Globals.ConfigFile.GetParameter("Options", C_Editor);
-        else theEditor1 = theEditor;
+        if ("" == theEditor) editorProgram = Globals.ConfigFile.GetParameter("Options", C_Editor);
+        else editorProgram = theEditor;
 
-        var match = Regex.IsMatch(theEditor1, pattern, RegexOptions.IgnoreCase);
+        var match = Regex.IsMatch(editorProgram, pattern, RegexOptions.IgnoreCase);
         // if its found in Config file with .exe at the end, dont
         // mess with it
         if (match) {
         }
         else {
-            theEditor1 = theEditor1.ToUpper();
-            switch (theEditor1) {
+            editorProgram = editorProgram.ToUpper();
+            switch (editorProgram) {
                 case "NOTEPAD":
-                    theEditor1 = c_Editor_Notepad;
+                    editorProgram = c_Editor_Notepad;
                     break;
                 case "WORDPAD":
-                    theEditor1 = c_Editor_Wordpad;
+                    editorProgram = c_Editor_Wordpad;
                     break;
                 case "SUBLIME":
-                    theEditor1 = c_Editor_Sublime;
+                    editorProgram = c_Editor_Sublime;
                     break;
                 case "NOTEPAD+":
-                    theEditor1 = c_Editor_NotePadPlus;
+                    editorProgram = c_Editor_NotePadPlus;
                     break;
                 case "TEXTPAD":
-                    theEditor1 = c_Editor_TextPad;
+                    editorProgram = c_Editor_TextPad;
                     break;
                 case "PFE":
-                    theEditor1 = c_Editor_PFE;
+                    editorProgram = c_Editor_PFE;
                     break;
                 default:
-                    theEditor1 = c_Editor_Notepad;
+                    editorProgram = c_Editor_Notepad;
                     break;
             }
         }
 
         // if we did not find it, use notepad.exe
         Globals.ConfigFile.Buffer_Dirty();
-        var dirLog = new OpenFileDialog();
-        dirLog.AddExtension = false;
-        dirLog.CheckFileExists = true;
-        dirLog.CheckPathExists = true;
-        dirLog.Filter = "Log Files|*.*";
-        dirLog.InitialDirectory = theDirectory;
-        dirLog.RestoreDirectory = true;
-        dirLog.Title = "Select Log File to View";
-        dirLog.ValidateNames = true;
+        var fileDialog = new OpenFileDialog();
+        fileDialog.AddExtension = false;
+        fileDialog.CheckFileExists = true;
+        fileDialog.CheckPathExists = true;
+        fileDialog.Filter = "Log Files|*.*";
+        fileDialog.InitialDirectory = theDirectory;
+        fileDialog.RestoreDirectory = true;
+        fileDialog.Title = "Select Log File to View";
+        fileDialog.ValidateNames = true;
 
-        var result = dirLog.ShowDialog();
+        var result = fileDialog.ShowDialog();
         string Filename;
         switch (result) {
             case DialogResult.OK:
-                Filename = dirLog.FileName;
+                Filename = fileDialog.FileName;
                 break;
             case DialogResult.Cancel:
             default:
@@ -224,7 +224,7 @@ public partial class QUALARO_Form : StdApp {
                 // editor as one argument. If the chosen editor fails to start, notepad.exe is
                 // tried and 1 is returned. If that start also throws, the exception leaves this
                 // method.
-                Process.Start(theEditor1, Filename)?.Dispose();
+                Process.Start(editorProgram, Filename)?.Dispose();
                 retVal = 0;
             }
             catch {
@@ -244,13 +244,13 @@ public partial class QUALARO_Form : StdApp {
     // MENU > Tools - Install Menu Option Clear Paths
     private void Install_Menu_Clear_Paths() {
         // add the item to the menu
-        var S = new ToolStripMenuItem();
+        var menuItem = new ToolStripMenuItem();
 
-        S.Text = "Clear MSDMT Paths";
-        S.ToolTipText = S.Text;
-        S.Click += Clear_Paths;
+        menuItem.Text = "Clear MSDMT Paths";
+        menuItem.ToolTipText = menuItem.Text;
+        menuItem.Click += Clear_Paths;
 
-        MI_MainMenu_Tools.DropDownItems.Add(S);
+        MI_MainMenu_Tools.DropDownItems.Add(menuItem);
     }
 
     // MENU > Tools - Clear Paths Handler
@@ -296,30 +296,30 @@ public partial class QUALARO_Form : StdApp {
 
         Globals.ConfigFile.Buffer_Dirty();
         // open file dialog
-        var dirLog = new OpenFileDialog();
-        dirLog.AddExtension = false;
-        dirLog.CheckFileExists = true;
-        dirLog.CheckPathExists = true;
-        dirLog.Filter = "MSDMT Executable|*.exe";
-        dirLog.RestoreDirectory = true;
-        dirLog.Title = "Select MSDMT Executable Path";
-        dirLog.ValidateNames = true;
+        var fileDialog = new OpenFileDialog();
+        fileDialog.AddExtension = false;
+        fileDialog.CheckFileExists = true;
+        fileDialog.CheckPathExists = true;
+        fileDialog.Filter = "MSDMT Executable|*.exe";
+        fileDialog.RestoreDirectory = true;
+        fileDialog.Title = "Select MSDMT Executable Path";
+        fileDialog.ValidateNames = true;
 
-        var result = dirLog.ShowDialog();
+        var result = fileDialog.ShowDialog();
         string Filename;
-        var noExtension = "";
+        var executableName = "";
         switch (result) {
             case DialogResult.OK:
-                Filename = dirLog.FileName;
-                noExtension = Path.GetFileName(Filename);
+                Filename = fileDialog.FileName;
+                executableName = Path.GetFileName(Filename);
                 // The duplicate test compares the exact string, so the same executable typed with
                 // different case or a different path form counts as new.
                 if (m_Paths.Contains(Filename)) {
                     Filename = "";
-                    statusMessage = $"Path to {noExtension} is Duplicate ";
+                    statusMessage = $"Path to {executableName} is Duplicate ";
                 }
                 else {
-                    statusMessage = $"Path to {noExtension} Added ";
+                    statusMessage = $"Path to {executableName} Added ";
                 }
                 break;
             case DialogResult.Cancel:
@@ -331,13 +331,13 @@ public partial class QUALARO_Form : StdApp {
 
         if (File.Exists(Filename)) {
             // if {theKey} doesnt exist in the Config File, use it
-            var allKeysFunction = Globals.ConfigFile.GetKeys(C_Section_Processes, @"Path\S+");
+            var allKeysProcesses = Globals.ConfigFile.GetKeys(C_Section_Processes, @"Path\S+");
             // Picks the lowest free number, so with Path.1 and Path.3 present the new path is
             // stored as Path.2.
             var iKey = 1;
             while (true) {
                 var newKey = $"Path.{iKey}";
-                if (!allKeysFunction.Contains(newKey)) {
+                if (!allKeysProcesses.Contains(newKey)) {
                     Globals.ConfigFile.SetParameter(C_Section_Processes, newKey, Filename);
                     break;
                 }
@@ -354,9 +354,9 @@ public partial class QUALARO_Form : StdApp {
     }
 
     private void Install_Menu_Separator() {
-        var S = new ToolStripSeparator();
+        var separator = new ToolStripSeparator();
 
-        MI_MainMenu_Tools.DropDownItems.Add(S);
+        MI_MainMenu_Tools.DropDownItems.Add(separator);
     }
 
     private void ShutdownForm() {
@@ -457,32 +457,32 @@ public partial class QUALARO_Form : StdApp {
             // for each key, print who and if it exists
             foreach (var theKey in allKeys) {
                 var pathname = Globals.ConfigFile.GetParameter(section, (string)theKey);
-                var noExtension = Path.GetFileNameWithoutExtension(pathname);
+                var processName = Path.GetFileNameWithoutExtension(pathname);
                 // A repeated path is reported but not added, so each executable is started at most
                 // once per tick.
                 if (m_Paths.Contains(pathname)) {
                     strDisplay = $"{theKey}={pathname} - Path is Duplicate\r\n" +
-                                  $"    Process {noExtension} - WILL ALREADY be Monitored\r\n\r\n";
+                                  $"    Process {processName} - WILL ALREADY be Monitored\r\n\r\n";
                     T_Display.Text += strDisplay;
                     journalString =
-                        $"{theKey}={pathname} - Path is Duplicate, Process {noExtension}WILL ALREADY be Monitored";
+                        $"{theKey}={pathname} - Path is Duplicate, Process {processName}WILL ALREADY be Monitored";
                     Globals.Journal.WriteTS(journalString, 9999);
                 }
                 else {
                     // A path whose file is missing at load time is never monitored, even if the
                     // file appears later, until the config is loaded again.
                     if (File.Exists(pathname)) {
-                        strDisplay = $"{theKey}={pathname} - Path Exists\r\n    Process {noExtension} - WILL be Monitored\r\n\r\n";
+                        strDisplay = $"{theKey}={pathname} - Path Exists\r\n    Process {processName} - WILL be Monitored\r\n\r\n";
                         T_Display.Text += strDisplay;
                         m_Paths.Add(pathname);
-                        journalString = $"{theKey}={pathname} - Path Found, Process {noExtension} WILL be Monitored";
+                        journalString = $"{theKey}={pathname} - Path Found, Process {processName} WILL be Monitored";
                         Globals.Journal.WriteTS(journalString, 9999);
                     }
                     else {
-                        strDisplay = $"{theKey}={pathname} - Path Does Not Exist\r\n    Process {noExtension} - WILL NOT be Monitored\r\n\r\n";
+                        strDisplay = $"{theKey}={pathname} - Path Does Not Exist\r\n    Process {processName} - WILL NOT be Monitored\r\n\r\n";
                         T_Display.Text += strDisplay;
                         journalString =
-                            $"{theKey}={pathname} - Path Does Not Exist, Process {noExtension} WILL NOT be Monitored";
+                            $"{theKey}={pathname} - Path Does Not Exist, Process {processName} WILL NOT be Monitored";
                         Globals.Journal.WriteTS(journalString, 9999);
                     }
                 }
@@ -528,11 +528,11 @@ public partial class QUALARO_Form : StdApp {
         // Matching is by file name without extension only, so any running process with the same
         // name, from any folder, counts as running. For example, C:\A\tuner.exe is treated as
         // running while D:\B\tuner.exe runs.
-        var unit_name = Path.GetFileNameWithoutExtension(theProcessPath);
-        var p = System.Diagnostics.Process.GetProcessesByName(unit_name);
-        if (p.Length != 0) retVal = true;
+        var processName = Path.GetFileNameWithoutExtension(theProcessPath);
+        var processes = System.Diagnostics.Process.GetProcessesByName(processName);
+        if (processes.Length != 0) retVal = true;
         else retVal = false;
-        foreach (var process in p) process.Dispose();
+        foreach (var process in processes) process.Dispose();
 
         return retVal;
     }
@@ -547,11 +547,11 @@ public partial class QUALARO_Form : StdApp {
         // resolves relative files as if it were started from there.
         progStartInfo.WorkingDirectory = Path.GetDirectoryName(theProcessPath);
         progStartInfo.FileName = theProcessPath;
-        var dir2Name = Path.GetFileNameWithoutExtension(theProcessPath);
+        var processName = Path.GetFileNameWithoutExtension(theProcessPath);
         try {
             Process.Start(progStartInfo)?.Dispose();
-            var strDisplay = $"Restarting Process: {dir2Name} - Path: {theProcessPath}\r\n\r\n";
-            var journalString = $"Restarting Process: {dir2Name} - Path: {theProcessPath}";
+            var strDisplay = $"Restarting Process: {processName} - Path: {theProcessPath}\r\n\r\n";
+            var journalString = $"Restarting Process: {processName} - Path: {theProcessPath}";
             // The restart is logged to the crash log file under the journal directory rather than
             // the default journal. The strDisplay built here is never shown.
             Globals.Journal.WriteTS(journalString, C_Default_Expire, m_Alternate_Journal_Fullpath);
