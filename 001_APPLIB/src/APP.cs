@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using ENUM_LIB;
-using AppErrorCode = ENUM_LIB.AppErrorCode;
 
 namespace APP_LIB
 {

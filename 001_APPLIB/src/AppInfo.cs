@@ -356,8 +356,6 @@ namespace APP_LIB
             foreach(string theExecutable in theExecutableFiles)
             {
                 string theFileInformation = GetExecutableFileInfo(theExecutable);
-                string theShortVersionInfo = ShowFileVersionInfo(theFileInformation,
-                                                                 theSelectedFields: new string[] {});
 
                 ArrayList theCurrentNVPairLengths = GetFieldLengths(theFileInformation, 
                                                                     theSelectedFields: new string[] {});
@@ -367,8 +365,6 @@ namespace APP_LIB
             foreach(string theExecutable in theExecutableFiles)
             {
                 string theFileInformation = GetExecutableFileInfo(theExecutable);
-                string theShortVersionInfo = ShowFileVersionInfo(theFileInformation,
-                                                                 theSelectedFields: new string[] {});
                 ArrayList theSelectedFieldValues = GetSelectedFieldValues(theFileInformation,
                                                                           theSelectedFields: new string[] {});
                 // Indexes 4 and 5 are Bytes and KLOC in the default field order. KLOC is parsed

@@ -228,9 +228,7 @@ namespace CTRL_LIB
                 }
             }
 
-            IntPtr NULL;
-            NULL = IntPtr.Zero;
-            return NULL;
+            return IntPtr.Zero;
         }
 
         //** Return process given the process name or window title
@@ -288,7 +286,7 @@ namespace CTRL_LIB
             int myThreadCount;
 
 
-            myProcessID = (long)theProcess.Id;
+            myProcessID = theProcess.Id;
             myWindowHandle = (long)theProcess.MainWindowHandle;
             myThreadCount = theProcess.Threads.Count;
 
