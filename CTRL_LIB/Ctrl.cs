@@ -195,7 +195,6 @@ namespace CTRL_LIB
 
             Process myProcess;
             string myFilename;
-            string myReport;
             int myErrorCount = 0;
             string myErrorMessage;
             string myKey = theProcessModuleNameKey.ToLower();
@@ -432,10 +431,10 @@ namespace CTRL_LIB
         {
             string myRetString = "";
 
-            string myNode = theNode.Text;
+            string myNodeText = theNode.Text;
             // The greedy match runs from the first '[' to the last ']', and only the first run of
             // digits inside it is kept. For example, "Child [12] HWND=[00A3]" yields "[12]".
-            Match myNavText = Regex.Match(myNode, @"\[.+\]");
+            Match myNavText = Regex.Match(myNodeText, @"\[.+\]");
             Match myNumberText = Regex.Match(myNavText.Value, @"[0-9]+");
 
             myRetString = myNumberText.Value;
@@ -448,8 +447,8 @@ namespace CTRL_LIB
         {
             string myRetString = "";
 
-            string myNode = theNode.Text;
-            Match myNavText = Regex.Match(myNode, @"Text=.*", RegexOptions.IgnoreCase);
+            string myNodeText = theNode.Text;
+            Match myNavText = Regex.Match(myNodeText, @"Text=.*", RegexOptions.IgnoreCase);
 
             if (myNavText.Value.Length > 0)
                 myRetString = "[" + myNavText.Value.Substring("Text=".Length) + "]";

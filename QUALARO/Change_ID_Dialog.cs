@@ -82,7 +82,7 @@ namespace QUALARO
         }
 
         // OnLoad Handler
-        private void Change_ID_Form_Load(object sender, EventArgs e)
+        private void Change_ID_Dialog_Load(object sender, EventArgs e)
         {
             // Location is applied only when DisplayOffset differs from the (-9999, -9999)
             // sentinel, so a caller wanting that exact point gets the default placement instead.
@@ -150,7 +150,7 @@ namespace QUALARO
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "Change_ID_Dialog";
             this.Text = "Change ID";
-            this.Load += new System.EventHandler(this.Change_ID_Form_Load);
+            this.Load += new System.EventHandler(this.Change_ID_Dialog_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

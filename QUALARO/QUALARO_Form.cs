@@ -529,7 +529,7 @@ public partial class QUALARO_Form : StdApp {
         // name, from any folder, counts as running. For example, C:\A\tuner.exe is treated as
         // running while D:\B\tuner.exe runs.
         var processName = Path.GetFileNameWithoutExtension(theProcessPath);
-        var processes = System.Diagnostics.Process.GetProcessesByName(processName);
+        var processes = Process.GetProcessesByName(processName);
         if (processes.Length != 0) retVal = true;
         else retVal = false;
         foreach (var process in processes) process.Dispose();
